@@ -81,7 +81,7 @@ public class MainControlScript : MonoBehaviour
     void Greitekzirge()
     {
         // Raises speed by 0.2 per call until it passes 15, then holds it at 15.
-        if (SpeedToTheTop > 15)
+        if (SpeedToTheTop >= 15)
             SpeedToTheTop = 15;
         else
             SpeedToTheTop += 0.2f;

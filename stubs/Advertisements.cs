@@ -1,0 +1,33 @@
+// Stand-in for Unity Ads: always ready; each ad ends at once with Result, Finished unless a test sets another.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult
+    {
+        Failed,
+        Skipped,
+        Finished
+    }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback;
+    }
+
+    public static class Advertisement
+    {
+        public static ShowResult Result = ShowResult.Finished;
+
+        public static bool IsReady(string placementId)
+        {
+            return true;
+        }
+
+        public static void Show(string placementId, ShowOptions options)
+        {
+            Debug.Log("Video ad shown: " + placementId + ", " + Result);
+            options.resultCallback(Result);
+        }
+    }
+}

@@ -14,6 +14,11 @@ public static class Program
     public const float FrameTime = 0.02f;
     private static readonly float[] Lanes = { -150, -50, 50, 150 };
 
+    public static MainControlScript Controller
+    {
+        get { return UnityEngine.Object.FindObjectsOfType<MainControlScript>()[0]; }
+    }
+
     public static void Main()
     {
         Load();
@@ -54,9 +59,8 @@ public static class Program
     /// </summary>
     public static void Tap(int lane)
     {
-        var main = UnityEngine.Object.FindObjectsOfType<MainControlScript>()[0];
         var tile = TilesInView().Where(t => Lane(t) == lane && t.GetComponent<Image>().raycastTarget
-            && t.GetComponent<Button>().interactable && main.TheMainUICanvas.GetComponent<CanvasGroup>().blocksRaycasts).LastOrDefault();
+            && t.GetComponent<Button>().interactable && Controller.TheMainUICanvas.GetComponent<CanvasGroup>().blocksRaycasts).LastOrDefault();
         if (tile != null)
             tile.disablebutton();
         Engine.Frame(FrameTime);
@@ -73,9 +77,8 @@ public static class Program
     /// </summary>
     public static void Restart()
     {
-        var main = UnityEngine.Object.FindObjectsOfType<MainControlScript>()[0];
-        if (main.DeadCanvas.activeInHierarchy)
-            main.StartOver();
+        if (Controller.DeadCanvas.activeInHierarchy)
+            Controller.StartOver();
         Engine.Frame(FrameTime);
     }
 

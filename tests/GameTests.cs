@@ -12,11 +12,6 @@ using Xunit;
 /// </summary>
 public class GameTests
 {
-    private static MainControlScript Main
-    {
-        get { return UnityEngine.Object.FindObjectsOfType<MainControlScript>()[0]; }
-    }
-
     private static ScriptForKeys[] Tiles()
     {
         return UnityEngine.Object.FindObjectsOfType<ScriptForKeys>().OrderBy(t => t.transform.position.y).ToArray();
@@ -67,9 +62,9 @@ public class GameTests
         }
         Assert.False(MainControlScript.Started);
         Assert.False(MainControlScript.Death);
-        Assert.Equal("0", Main.InGameScore.text);
-        Assert.False(Main.DeadCanvas.activeSelf);
-        Assert.False(Main.MessageBoard.activeSelf);
+        Assert.Equal("0", Program.Controller.InGameScore.text);
+        Assert.False(Program.Controller.DeadCanvas.activeSelf);
+        Assert.False(Program.Controller.MessageBoard.activeSelf);
     }
 
     [Fact]
@@ -78,7 +73,7 @@ public class GameTests
         Program.Load();
         var tile = Tiles()[0];
         Program.Tap(Program.Lane(tile));
-        Assert.Equal("1", Main.InGameScore.text);
+        Assert.Equal("1", Program.Controller.InGameScore.text);
         Assert.True(MainControlScript.Started);
         Assert.False(tile.GetComponent<Button>().interactable);
         tile.disablebutton();
@@ -100,10 +95,10 @@ public class GameTests
     public void ScrollClimbsSpawnsAndSpeedsUpToFifteen()
     {
         Program.Load();
-        var music = Main.MuzikosGrotuvas.GetComponent<AudioSource>();
+        var music = Program.Controller.MuzikosGrotuvas.GetComponent<AudioSource>();
         Play(1);
         Assert.InRange(CameraY, 7f, 7.8f);
-        Assert.False(Main.StartTextWhichDisapears.activeSelf);
+        Assert.False(Program.Controller.StartTextWhichDisapears.activeSelf);
         Assert.True(music.isPlaying);
         Assert.Equal(2, music.time);
         // One spawn per 2.45 units climbed keeps the top tile 8.5 to 11 units ahead.
@@ -130,22 +125,22 @@ public class GameTests
         var score = MainControlScript.ScoreNumber;
         WaitForDeath();
         Program.Wait(0.9f);
-        Assert.False(Main.DeadCanvas.activeSelf);
+        Assert.False(Program.Controller.DeadCanvas.activeSelf);
         var stopped = CameraY;
         Play(0.2f);
         Assert.Equal(stopped, CameraY);
         Assert.Equal(score, MainControlScript.ScoreNumber);
-        Assert.False(Main.MuzikosGrotuvas.GetComponent<AudioSource>().isPlaying);
-        Assert.True(Main.DeadCanvas.activeSelf);
-        Assert.Equal(score.ToString(), Main.DeadCanvasScore.text);
-        Assert.Equal(score.ToString(), Main.DeadCanvasBestScore.text);
+        Assert.False(Program.Controller.MuzikosGrotuvas.GetComponent<AudioSource>().isPlaying);
+        Assert.True(Program.Controller.DeadCanvas.activeSelf);
+        Assert.Equal(score.ToString(), Program.Controller.DeadCanvasScore.text);
+        Assert.Equal(score.ToString(), Program.Controller.DeadCanvasBestScore.text);
         Assert.DoesNotContain(first, Tiles());
         Assert.All(Tiles(), t => Assert.True(t.transform.position.y >= CameraY - 10));
 
         Program.Restart();
         StartAndDie();
-        Assert.Equal("1", Main.DeadCanvasScore.text);
-        Assert.Equal(score.ToString(), Main.DeadCanvasBestScore.text);
+        Assert.Equal("1", Program.Controller.DeadCanvasScore.text);
+        Assert.Equal(score.ToString(), Program.Controller.DeadCanvasBestScore.text);
         Assert.Equal(score, PlayerPrefs.GetInt("best"));
     }
 
@@ -157,8 +152,8 @@ public class GameTests
         StartAndDie();
         Program.Restart();
         Assert.Equal(5, Tiles().Length);
-        Assert.Equal("0", Main.InGameScore.text);
-        Assert.False(MainControlScript.Started || MainControlScript.Death || Main.DeadCanvas.activeSelf);
+        Assert.Equal("0", Program.Controller.InGameScore.text);
+        Assert.False(MainControlScript.Started || MainControlScript.Death || Program.Controller.DeadCanvas.activeSelf);
         // TheCounter goes back to 0 only where the ad is shown.
         Assert.Equal(0, MainControlScript.TheCounter);
 

@@ -38,7 +38,7 @@ public class AdsController
 
     public void ShowVideoAdIfTimeToShow(Action action)
     {
-        if (IsItTimeToShowAd())
+        if (IsItTimeToShowAd() && AdsManager.Instance.IsVideoAdReady())
         {
             // The window and count are reset before showing, so a second call right after this one
             // shows nothing.

@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads: always ready; each ad ends at once with Result, Finished unless a test sets another.
+// Stand-in for Unity Ads: ready unless a test clears Ready; each ad ends at once with Result, Finished unless a test sets another.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -18,10 +18,11 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static ShowResult Result = ShowResult.Finished;
+        public static bool Ready = true;
 
         public static bool IsReady(string placementId)
         {
-            return true;
+            return Ready;
         }
 
         public static void Show(string placementId, ShowOptions options)

@@ -217,5 +217,13 @@ public class GameTests
         setBack();
         ads.ShowVideoAdIfTimeToShow(action);
         Assert.Equal(2, runs);
+
+        // An ad that is not ready yet keeps the window and count for the next call.
+        ads.IncreaseGamesCount();
+        Advertisement.Ready = false;
+        ads.ShowVideoAdIfTimeToShow(action);
+        Advertisement.Ready = true;
+        ads.ShowVideoAdIfTimeToShow(action);
+        Assert.Equal(3, runs);
     }
 }

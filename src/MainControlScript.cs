@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class MainControlScript : MonoBehaviour
 {
-    private float AxisofY;
+    private float NextSpawnHeight;
     public GameObject TheTiles;
     public float[] WhereSpawnXTiles;
     public GameObject TheMainUICanvas;
@@ -17,7 +17,7 @@ public class MainControlScript : MonoBehaviour
     private float SpeedToTheTop = 7.2f;
     private float KeysPozY = -192.96f;
     private int LastPosition;
-    private int q;
+    private int Position;
     public Text InGameScore;
     public static int ScoreNumber = 0;
     public GameObject StartTextWhichDisapears;
@@ -40,14 +40,14 @@ public class MainControlScript : MonoBehaviour
     {
         // Picks a lane from 0 to 3 that differs from the previous one, so two tiles in a row never
         // share a column. WhereSpawnXTiles needs at least four entries.
-        LastPosition = q;
-        while (q == LastPosition)
-            q = Random.Range(0, 4);
+        LastPosition = Position;
+        while (Position == LastPosition)
+            Position = Random.Range(0, 4);
         // Each tile is placed 127.1 units above the last, so the first one in Start lands at
         // -65.86.
         KeysPozY += 127.1f;
         var GO = Instantiate(TheTiles);
-        GO.GetComponent<RectTransform>().anchoredPosition = new Vector3(WhereSpawnXTiles[q], KeysPozY, this.transform.position.z);
+        GO.GetComponent<RectTransform>().anchoredPosition = new Vector3(WhereSpawnXTiles[Position], KeysPozY, this.transform.position.z);
         GO.transform.SetParent(TheMainUICanvas.transform, false);
     }
 
@@ -135,9 +135,9 @@ public class MainControlScript : MonoBehaviour
         }
         // Spawns one tile each time the camera climbs another 2.45 units, keeping tiles ahead of
         // the view.
-        if (Camera.main.transform.position.y > AxisofY)
+        if (Camera.main.transform.position.y > NextSpawnHeight)
         {
-            AxisofY += 2.45f;
+            NextSpawnHeight += 2.45f;
             CreateTheTiles();
 
         }

@@ -25,8 +25,8 @@ public class MainControlScript : MonoBehaviour
     public Text DeadCanvasBestScore;
     public GameObject DeadCanvas;
     public GameObject CanvasWhilePlaying;
-    private bool first = false;
-    private bool second = false;
+    private bool DeathSoundPlayed = false;
+    private bool MusicStarted = false;
     public AudioClip SoundAfterDeath;
     public GameObject MuzikosGrotuvas;
     public float StartingTimeForSong = 2;
@@ -116,13 +116,13 @@ public class MainControlScript : MonoBehaviour
         if (Death)
         {
             TheMainUICanvas.GetComponent<CanvasGroup>().blocksRaycasts = false;
-            // Runs every frame while dead, so the canvas is scheduled again each frame; the first
-            // guards the sound so it plays once.
+            // Runs every frame while dead, so the canvas is scheduled again each frame;
+            // DeathSoundPlayed makes the sound play once.
             Invoke("Activatecanvas", 1f);
             CanvasWhilePlaying.SetActive(false);
-            if (!first)
+            if (!DeathSoundPlayed)
             {
-                first = true;
+                DeathSoundPlayed = true;
                 MuzikosGrotuvas.GetComponent<AudioSource>().Stop();
                 GetComponent<AudioSource>().PlayOneShot(SoundAfterDeath);
             }
@@ -141,10 +141,10 @@ public class MainControlScript : MonoBehaviour
             CreateTheTiles();
 
         }
-        // The second flag makes the speed-up timer and music start only once per round.
-        if (Started && !second)
+        // MusicStarted makes the speed-up timer and music start only once per round.
+        if (Started && !MusicStarted)
         {
-            second = true;
+            MusicStarted = true;
             InvokeRepeating("Greitekzirge", 0, 3);
             MuzikosGrotuvas.GetComponent<AudioSource>().time = StartingTimeForSong;
             MuzikosGrotuvas.GetComponent<AudioSource>().Play();

@@ -8,20 +8,20 @@ public class ScriptForKeys : MonoBehaviour
 {
     private bool DidPress;
     public GameObject taskaskurmire;
-    private bool First;
-    private bool Second;
+    private bool DeathReported;
+    private bool Scored;
     public int IDFOrTheTiles;
 
     public void disablebutton()
     {
-        // Second makes each tile score at most once. Only tiles with a positive ID start the
+        // Scored makes each tile score at most once. Only tiles with a positive ID start the
         // round.
-        if (!Second)
+        if (!Scored)
         {
             if (IDFOrTheTiles > 0)
                 MainControlScript.Started = true;
             MainControlScript.ScoreNumber++;
-            Second = true;
+            Scored = true;
         }
         GetComponent<Button>().interactable = false;
         DidPress = true;
@@ -40,14 +40,14 @@ public class ScriptForKeys : MonoBehaviour
         }
         if (DidPress == false)
         {
-            // A tile missed by more than 5 units below the camera sets Death; First keeps this to
-            // once.
+            // A tile missed by more than 5 units below the camera sets Death; DeathReported
+            // keeps this to once.
             if (taskaskurmire.transform.position.y <
-                Camera.main.transform.position.y - 5.0f && !First)
+                Camera.main.transform.position.y - 5.0f && !DeathReported)
             {
                 MainControlScript.Death = true;
                 GetComponent<Animator>().SetTrigger("Pressed");
-                First = true;
+                DeathReported = true;
             }
         }
         // Tiles are destroyed 10 units below the camera, pressed or not.
